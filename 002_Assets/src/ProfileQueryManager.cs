@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ProfileQueryManager : MonoBehaviour {
+    public static ProfileQueryManager instance;
+    public Text Username;
+    public Text Password;
+
+    void Start() {
+        if (instance == null)
+            instance = this;
+        else
+            return;
+    }
+
+    public void Login()
+    {
+        ProfileQuery.ProfileLogin(Username.text, Password.text);
+    }
+
+}
