@@ -291,9 +291,9 @@ public class BuildControl : MonoBehaviour
                 currentWrongAnswers.Add(string.Empty);
                 currentDescription = string.Empty;
                 currentCorrectAnswer = string.Empty;
-                ResetText();
                 activeGem = new GemInfo(currentDescription, currentCorrectAnswer, currentWrongAnswers, 1);
                 CreatedTest.Add(activeGem);
+                ResetText();
             }
             else
             {

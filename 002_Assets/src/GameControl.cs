@@ -74,11 +74,11 @@ public class GameControl : MonoBehaviour {
                 string someFile;
                 if (File.Exists(filePath.FullName)) {
                     fileofLow = File.ReadAllText(filePath.FullName);
-                    someFile = AES.Decrypt(fileofLow, "AES_PASSPHRASE_PLACEHOLDER");
+                    someFile = AES.Decrypt(fileofLow, "Knowledge");
                 }
                 else {
                     fileofLow = File.ReadAllText(Application.streamingAssetsPath + "/" + filePath.Name);
-                    someFile = AES.Decrypt(fileofLow, "AES_PASSPHRASE_PLACEHOLDER");
+                    someFile = AES.Decrypt(fileofLow, "Knowledge");
                 }
                 PlayerData data = JsonUtility.FromJson<PlayerData>(someFile);
                 
@@ -163,11 +163,11 @@ public class GameControl : MonoBehaviour {
             string someFile;
             if (File.Exists(path)) {
                 fileofLow = File.ReadAllText(path);
-                someFile = AES.Decrypt(fileofLow, "AES_PASSPHRASE_PLACEHOLDER");
+                someFile = AES.Decrypt(fileofLow, "Knowledge");
             }
             else {
                 fileofLow = File.ReadAllText(Application.streamingAssetsPath + "/" + name + ".json");
-                someFile = AES.Decrypt(fileofLow, "AES_PASSPHRASE_PLACEHOLDER");
+                someFile = AES.Decrypt(fileofLow, "Knowledge");
             }
             PlayerData data = JsonUtility.FromJson<PlayerData>(someFile);
             

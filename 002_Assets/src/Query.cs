@@ -7,7 +7,7 @@ using Assets.USecurity;
 
 public static class Query
 {
-    static QueryManager queryManager = QueryManager.instance;
+    static QueryManager queryManager { get { return QueryManager.instance; } }
 
     /// <summary>
     /// Performs a query to find avaiable tests that match the search criteria. Search criteria is not required. Will parse the results of the MySql query into TestBar List.
@@ -22,7 +22,7 @@ public static class Query
         int searchLimit = 7;
         Dictionary<DBColumn, string> dictRequest = new Dictionary<DBColumn, string>()
         {
-     /* OFFSET */ { DBColumn.pageItemListOffset, (searchLimit * offset).ToString() },
+     /* OFFSET */ { DBColumn.offset, (searchLimit * offset).ToString() },
       /* LIMIT */ { DBColumn.pageItemListLimit, searchLimit.ToString() },
         };
 
@@ -189,11 +189,11 @@ public static class Query
             writer.Close();
 
             string fileString = File.ReadAllText(filePath);
-            string decryptFileString = Assets.USecurity.AES.Decrypt(fileString, "ENCRYPTION_KEY_PLACEHOLDER");
+            string decryptFileString = Assets.USecurity.AES.Decrypt(fileString, "Knowledge");
             PlayerData dataToWrite = JsonUtility.FromJson<PlayerData>(decryptFileString);
             dataToWrite.id = IDNumber;
             fileString = JsonUtility.ToJson(dataToWrite);
-            File.WriteAllText(filePath, Assets.USecurity.AES.Encrypt(fileString, "ENCRYPTION_KEY_PLACEHOLDER"));
+            File.WriteAllText(filePath, Assets.USecurity.AES.Encrypt(fileString, "Knowledge"));
         }
     }
     /// <summary>

@@ -1,0 +1,30 @@
+// Stand-in for the Unity engine's SceneManager: scenes are built by the builders that the Host
+// registers with Engine.AddScene. Not the engine.
+using UnityEngine.Events;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single, Additive }
+
+    public struct Scene
+    {
+        public string name { get; private set; }
+        public int buildIndex { get; private set; }
+        public Scene(string name, int buildIndex) : this() { this.name = name; this.buildIndex = buildIndex; }
+    }
+
+    public static class SceneManager
+    {
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+
+        public static void LoadScene(int sceneBuildIndex) { Engine.LoadScene(sceneBuildIndex); }
+        public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName); }
+        public static Scene GetActiveScene() { return Engine.activeScene; }
+
+        internal static void RaiseLoaded(Scene scene)
+        {
+            if (sceneLoaded != null)
+                sceneLoaded(scene, LoadSceneMode.Single);
+        }
+    }
+}
