@@ -102,7 +102,7 @@ namespace UnityEngine
 
         static bool Runs(Behaviour b)
         {
-            return b.Alive && b.enabled && b.gameObject.activeInHierarchy;
+            return b.Alive && b.enabled && b.gameObject.activeInHierarchy && !b.dying && !b.gameObject.Dying;
         }
 
         static void Call(Component c, string method)

@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        internal bool destroyed;
+        internal bool destroyed, dying;
 
         public virtual string name { get; set; } = "";
 
@@ -30,7 +30,11 @@ namespace UnityEngine
 
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public static void Destroy(Object obj) { Engine.pendingDestroy.Add(obj); }
+        public static void Destroy(Object obj)
+        {
+            obj.dying = true;
+            Engine.pendingDestroy.Add(obj);
+        }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -77,6 +81,7 @@ namespace UnityEngine
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
         internal bool IsAsset { get { return transform.Root.gameObject.asset; } }
+        internal bool Dying { get { return dying || (transform.parent != null && transform.parent.gameObject.Dying); } }
 
         public void SetActive(bool value)
         {
