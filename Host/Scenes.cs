@@ -247,7 +247,7 @@ public static class Scenes
         UINavigation navigation = Add<UINavigation>("UINavigation");
         navigation.Login = background;
         navigation.firstSelectable = navigation.LoginFirst = login.Username;
-        navigation.LoginEnter = enter;
+        navigation.EnterSelectable = navigation.LoginEnter = enter;
         navigation.CreateFirst = login.CreatedUsername;
         navigation.CreateEnter = create;
         navigation.MenuFirst = play;
@@ -371,6 +371,7 @@ public static class Scenes
         AudioSource wrong = Sound("WrongSound");
         GameObject board = Make("Board");
         board.AddComponent<LoadLevel>();
+        board.AddComponent<AudioMessage>();
         Press("Back", board.transform, () => board.GetComponent<LoadLevel>().Load(1));
 
         Timer timer = Add<Timer>("Timer");

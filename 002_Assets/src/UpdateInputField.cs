@@ -15,10 +15,10 @@ public class UpdateInputField : MonoBehaviour {
 
 	public char MyValidate(char charToValidate)
 	{
-		// These fields accept only letters, digits and whitespace.
+		// These fields accept only letters, digits and spaces.
 		if(IF.name == "Username" || IF.name == "Password" || IF.name == "TestName" || IF.name == "Subject")
 		{
-			if (!char.IsLetterOrDigit(charToValidate) && !char.IsWhiteSpace(charToValidate))
+			if (!char.IsLetterOrDigit(charToValidate) && charToValidate != ' ')
 				charToValidate = '\0';
 			return charToValidate;
 		}
