@@ -208,6 +208,6 @@ public class ScoreboardControl : MonoBehaviour {
     }
 
     public void Scroll() {
-        background.localPosition = new Vector2(background.localPosition.x, starting + (mainSlider.value*60*(gameControl.NumberOfQuestions - QuestionsAnsweredCorrectly + 1)));
+        background.localPosition = new Vector2(background.localPosition.x, starting + (mainSlider.value*60*(ScoreboardQuestionDict.Count + 1)));
     }
 }

@@ -40,7 +40,7 @@ public class Timer : MonoBehaviour
 		duration -= startTime;
 		if (duration >= 0)
 		{
-			timeText.text = minutes + ":" + seconds.ToString("00") + ":" + miliseconds.ToString("00");
+			timeText.text = minutes + ":" + ((int)seconds).ToString("00") + ":" + miliseconds.ToString("00");
 		}
 		else
 			timeText.text = "0:00:00";
