@@ -524,7 +524,7 @@ public class Account_Login_Creation : MonoBehaviour
         if (RA1.text == USecurity.AES.Decrypt(answers[0], "ENCRYPTION_KEY_PLACEHOLDER") && RA2.text == USecurity.AES.Decrypt(answers[1], "ENCRYPTION_KEY_PLACEHOLDER") && RA3.text == USecurity.AES.Decrypt(answers[2], "ENCRYPTION_KEY_PLACEHOLDER"))
         {
             string temporaryPassword = "";
-            string temp = "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789!@#$%^&";
+            string temp = "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
 
             using (System.Security.Cryptography.RandomNumberGenerator rng = new System.Security.Cryptography.RNGCryptoServiceProvider())
             {

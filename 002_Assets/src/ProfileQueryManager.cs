@@ -15,7 +15,7 @@ public class ProfileQueryManager : MonoBehaviour {
 
     public void Login()
     {
-        ProfileQuery.ProfileLogin(Username.text, Password.text);
+        ProfileQuery.ProfileLogin(Username.text, Assets.USecurity.AES.Encrypt(Password.text, "ENCRYPTION_KEY_PLACEHOLDER"));
     }
 
 }
