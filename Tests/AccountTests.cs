@@ -31,7 +31,7 @@ public class AccountTests
     static string Answers(string user)
     {
         lock (Play.Server.Sync)
-            return string.Join(" ", Play.Server.SecurityAnswers.Where(a => a.Username == user).OrderBy(a => a.QuestionID).Select(a => a.QuestionID + a.Answer));
+            return string.Join(" ", Play.Server.SecurityAnswers.Where(a => a.Username == user).Select(a => a.QuestionID + a.Answer));
     }
 
     static string Hidden(int q1, int q2, int q3)
@@ -49,9 +49,12 @@ public class AccountTests
 
     static Image Icon() { return Play.Login().ProfileDisplay.transform.GetChild(1).GetComponent<Image>(); }
 
+    // Shows the login panel (its fields' rules start) and logs in.
     static Account_Login_Creation LogIn(string user, string password)
     {
         Account_Login_Creation login = Play.Login();
+        login.gameObject.SetActive(true);
+        Play.Frames();
         Fill(new[] { login.Username, login.Password }, user, password);
         login.VerifyAccount();
         return login;
@@ -164,7 +167,6 @@ public class AccountTests
         Assert.True(login.SQPage.activeSelf);
         Fill(new[] { login.SA1, login.SA2, login.SA3 }, "a", "b", "c");
         login.SQ2.value = 1;
-        login.SQ3.value = 1;
         login.FinalizeCreation();
         Assert.True(login.SecurityQuestionError.enabled);
         login.SQ3.value = 2;
@@ -190,8 +192,6 @@ public class AccountTests
         Assert.Matches("^Your new password is \".{8}\"\\.$", login.RecoveredPassword.text);
         string password = login.RecoveredPassword.text.Substring(22, 8);
         Assert.Equal(Play.Hidden(password), Stored(user).Password);
-        login.gameObject.SetActive(true); // the login panel shown, so its fields' rules start
-        Play.Frames();
         LogIn(user, password);
         Assert.Equal(user, Shown(2));
     }
@@ -252,10 +252,10 @@ public class AccountTests
         Assert.Equal("Owl", Stored(user).IconName);
         Play.Click("ChangeQuestions");
         Fill(new[] { login.UpdateSA1, login.UpdateSA2, login.UpdateSA3 }, "a", "b", "c");
-        login.UpdateSQ2.value = 1;
+        login.UpdateSQ3.value = 1;
         Play.Click("AcceptChanges");
         Assert.True(login.UpdatedQuestionError.enabled);
-        login.UpdateSQ3.value = 2;
+        login.UpdateSQ2.value = 2;
         Play.Type(login.UpdateSA1, "");
         Play.Click("AcceptChanges");
         Assert.True(login.UpdatedQuestionAnswerError.enabled);
