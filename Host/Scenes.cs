@@ -154,8 +154,7 @@ public static class Scenes
         login.CreatedUsername = Field("Username", pw, true);
         login.CreatedPassword = Field("Password", pw, true);
         login.ConfirmPassword = Field("ConfirmPassword", pw, true);
-        foreach (Sprite icon in icons)
-            Press(icon.name, pw, () => login.SetIcon(icon)).gameObject.AddComponent<Image>().sprite = icon;
+        IconChoices(login, icons, pw);
         login.UsernameError = Label("UsernameError", pw, "That username is taken or empty", false);
         login.PasswordError = Label("PasswordError", pw, "Passwords must match and be 1 to 32 characters", false);
         login.IconError = Label("IconError", pw, "Choose an icon", false);
@@ -208,8 +207,7 @@ public static class Scenes
         login.OldpwError = Label("OldpwError", login.Passwords.transform, "The new passwords do not match", false).gameObject;
         login.OldpwError2 = Label("OldpwError2", login.Passwords.transform, "Incorrect password", false).gameObject;
         login.Icons = Make("Icons", settings);
-        foreach (Sprite icon in icons)
-            Press(icon.name, login.Icons.transform, () => login.SetIcon(icon)).gameObject.AddComponent<Image>().sprite = icon;
+        IconChoices(login, icons, login.Icons.transform);
         login.UpdateIcon = Label("IconError", login.Icons.transform, "Choose an icon", false).gameObject;
         login.Questions = Make("Questions", settings);
         Transform questions = login.Questions.transform;
@@ -255,6 +253,13 @@ public static class Scenes
         navigation.BuilderEnter = find;
         Navigate(login.Username, login.Password);
         Navigate(login.CreatedUsername, login.CreatedPassword, login.ConfirmPassword);
+    }
+
+    /// <summary>A button for each icon; a click chooses it.</summary>
+    static void IconChoices(Account_Login_Creation login, Sprite[] icons, Transform parent)
+    {
+        foreach (Sprite icon in icons)
+            Press(icon.name, parent, () => login.SetIcon(icon)).gameObject.AddComponent<Image>().sprite = icon;
     }
 
     static GameObject TestBarPrefab()

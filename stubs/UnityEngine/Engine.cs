@@ -79,7 +79,7 @@ namespace UnityEngine
             foreach (GameObject go in SceneObjects().Where(go => go.transform.parent == null && !go.kept).ToList())
                 DestroyNow(go);
             objects.RemoveAll(go => !go.Alive || go.IsAsset);
-            activeScene = new Scene(scenes[index].Key, index);
+            activeScene = new Scene(scenes[index].Key);
             scenes[index].Value();
             Console.WriteLine("Loaded scene " + activeScene.name);
             SceneManager.RaiseLoaded(activeScene);

@@ -9,8 +9,7 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; private set; }
-        public int buildIndex { get; private set; }
-        public Scene(string name, int buildIndex) : this() { this.name = name; this.buildIndex = buildIndex; }
+        public Scene(string name) : this() { this.name = name; }
     }
 
     public static class SceneManager
