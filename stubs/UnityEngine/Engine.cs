@@ -85,11 +85,6 @@ namespace UnityEngine
             SceneManager.RaiseLoaded(activeScene);
         }
 
-        internal static void LoadScene(string name)
-        {
-            LoadScene(scenes.First(s => s.Value.Key == name).Key);
-        }
-
         internal static IEnumerable<GameObject> SceneObjects()
         {
             return objects.Where(go => go.Alive && !go.IsAsset).ToList();

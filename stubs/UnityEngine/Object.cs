@@ -95,11 +95,9 @@ namespace UnityEngine
             components.Add(c);
         }
 
-        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-
-        public Component AddComponent(Type type)
+        public T AddComponent<T>() where T : Component
         {
-            Component c = (Component)Activator.CreateInstance(type, true);
+            T c = (T)Activator.CreateInstance(typeof(T), true);
             Engine.SetDefaults(c, 0);
             Attach(c);
             Engine.Awaken(this);

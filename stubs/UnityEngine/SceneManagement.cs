@@ -17,7 +17,6 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         public static void LoadScene(int sceneBuildIndex) { Engine.LoadScene(sceneBuildIndex); }
-        public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName); }
         public static Scene GetActiveScene() { return Engine.activeScene; }
 
         internal static void RaiseLoaded(Scene scene)
