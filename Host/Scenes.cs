@@ -103,6 +103,18 @@ public static class Scenes
             form[i].navigation = new Navigation { selectOnDown = form[i + 1] };
     }
 
+    /// <summary>Each button directly under the object also beeps through its AudioMessage.</summary>
+    static void Beeps(GameObject parent)
+    {
+        AudioMessage message = parent.GetComponent<AudioMessage>();
+        for (int i = 0; i < parent.transform.childCount; i++)
+        {
+            Button button = parent.transform.GetChild(i).GetComponent<Button>();
+            if (button != null)
+                button.onClick.AddListener(() => message.OnClick("click"));
+        }
+    }
+
     static void SplashScreen()
     {
         Common();
@@ -119,6 +131,7 @@ public static class Scenes
     static void MainMenu()
     {
         Common();
+        UINavigation navigation = Add<UINavigation>("UINavigation");
         Profile profile = Add<Profile>("ProfileContainer");
         GameObject display = Make("ProfileDisplay");
         Picture("Background", display.transform);
@@ -142,7 +155,7 @@ public static class Scenes
         login.Username = Field("Username", page, true);
         login.Password = Field("Password", page, true);
         login.ErrorMessage = Label("ErrorMessage", page, "Incorrect username or password", false);
-        Button enter = Press("LogIn", page, login.VerifyAccount);
+        Button enter = Press("LogIn", page, () => { login.VerifyAccount(); navigation.NewSelectables("menu"); });
         login.ProfileDisplay = display;
         login.LogOut = Press("LogOut", null, login.SignOut).gameObject;
         Sprite[] icons = { Art("Robot"), Art("Owl"), Art("Rocket") };
@@ -170,8 +183,14 @@ public static class Scenes
         login.SecurityQuestionError = Label("SecurityQuestionError", sq, "Choose three different questions", false);
         login.SecurityAnswerError = Label("SecurityAnswerError", sq, "Answer all three questions", false);
         Press("Finish", sq, login.FinalizeCreation);
-        Press("Cancel", login.CreateAccountPage.transform, login.Cancel);
-        Press("CreateAccount", page, () => { login.CreateAccountPage.SetActive(true); login.LoadSecurityQuestions(); });
+        Press("Cancel", login.CreateAccountPage.transform, () => { login.Cancel(); navigation.NewSelectables("login"); });
+        Press("CreateAccount", page, () =>
+        {
+            login.CreateAccountPage.SetActive(true);
+            login.LoadSecurityQuestions();
+            navigation.NewSelectables("create");
+        });
+        Press("SignIn", menu.transform, () => { background.SetActive(true); navigation.NewSelectables("login"); });
 
         login.ForgotPasswordPage = Make("ForgotPasswordPage", page, false);
         Transform forgot = login.ForgotPasswordPage.transform;
@@ -241,8 +260,9 @@ public static class Scenes
         Press("NextPage", search, () => query.FindNext("next"));
         Press("PreviousPage", search, () => query.FindNext("prev"));
         Press("Download", search, query.DownloadTest);
+        Press("Find", menu.transform, () => navigation.NewSelectables("builder"));
+        Beeps(menu);
 
-        UINavigation navigation = Add<UINavigation>("UINavigation");
         navigation.Login = background;
         navigation.firstSelectable = navigation.LoginFirst = login.Username;
         navigation.EnterSelectable = navigation.LoginEnter = enter;
@@ -429,5 +449,6 @@ public static class Scenes
         save.name = Field("ResultName", end);
         save.grade = score.PercentageText;
         Press("Print", end, save.Print);
+        Beeps(board);
     }
 }

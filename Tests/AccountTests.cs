@@ -49,14 +49,14 @@ public class AccountTests
 
     static Image Icon() { return Play.Login().ProfileDisplay.transform.GetChild(1).GetComponent<Image>(); }
 
-    // Shows the login panel (its fields' rules start) and logs in.
+    // Shows the login panel with SignIn (its fields' rules start) and logs in.
     static Account_Login_Creation LogIn(string user, string password)
     {
         Account_Login_Creation login = Play.Login();
-        login.gameObject.SetActive(true);
+        Play.Click("SignIn");
         Play.Frames();
         Fill(new[] { login.Username, login.Password }, user, password);
-        login.VerifyAccount();
+        Play.Click("LogIn");
         return login;
     }
 
@@ -67,6 +67,8 @@ public class AccountTests
     {
         string user = Account("key1", 7);
         Play.SignOut();
+        Play.Load(1);
+        Assert.False(Play.Login().gameObject.activeSelf);
         Account_Login_Creation login = LogIn(user, "key1");
         Assert.Equal(user, Shown(2));
         Assert.Equal("Bytes: 7", Shown(3));
@@ -120,8 +122,8 @@ public class AccountTests
         string user = Play.Unique("maker");
         Play.SignOut();
         Account_Login_Creation login = Play.Login();
-        login.CreateAccountPage.SetActive(true);
-        login.LoadSecurityQuestions();
+        Play.Click("SignIn");
+        Play.Click("CreateAccount");
         foreach (Dropdown list in new[] { login.SQ1, login.SQ2, login.SQ3 })
             Assert.Equal(Server.SecurityQuestions, list.options.Select(o => o.text));
         Fill(new[] { login.CreatedUsername, login.CreatedPassword, login.ConfirmPassword }, user, "pass1", "pass1");

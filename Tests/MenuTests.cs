@@ -108,13 +108,13 @@ public class MenuTests
     }
 
     [Fact]
-    public void TabMovesDownTheFormAndEnterPressesItsButton()
+    public void TabMovesDownTheFormAndEnterPressesItsButtonAndMenuButtonsSwitchTheFormAndBeep()
     {
-        Play.Load(1);
+        Play.SignOut();
         UINavigation navigation = Play.Find<UINavigation>();
         Account_Login_Creation login = Play.Login();
-        login.gameObject.SetActive(true);
-        Assert.True(login.Username.isFocused);
+        Play.Click("SignIn");
+        Assert.True(login.gameObject.activeSelf && login.Username.isFocused);
         Engine.Press(KeyCode.Tab);
         Play.Frames();
         Assert.Same(login.Password, navigation.activeSelectable);
@@ -131,23 +131,31 @@ public class MenuTests
         Engine.Press(KeyCode.Return);
         Play.Frames();
         Assert.True(login.ErrorMessage.enabled);
+        Assert.Same(navigation.LoginEnter, navigation.EnterSelectable);
 
-        navigation.NewSelectables("create");
+        Play.Click("CreateAccount");
         Assert.True(login.CreatedUsername.isFocused);
         Assert.Same(navigation.CreateEnter, navigation.EnterSelectable);
-        navigation.NewSelectables("menu");
-        Assert.Same(navigation.CreateFirst, navigation.activeSelectable);
-        login.gameObject.SetActive(false);
-        navigation.NewSelectables("menu");
+        Play.Click("Cancel");
+        Assert.True(login.Username.isFocused);
+        Assert.Same(navigation.LoginEnter, navigation.EnterSelectable);
+
+        Play.SignIn();
+        navigation = Play.Find<UINavigation>();
         Assert.Same(navigation.MenuFirst.gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
         Assert.Null(navigation.EnterSelectable);
+        AudioManager.audioManager.Beep.Stop();
+        Play.Click("Find");
+        Assert.True(AudioManager.audioManager.Beep.isPlaying);
+        Assert.True(navigation.BuilderFirst.GetComponent<InputField>().isFocused);
+        Assert.Same(navigation.BuilderEnter, navigation.EnterSelectable);
     }
 
     [Fact]
     public void FieldsKeepOnlyTheCharactersTheirRulesAllow()
     {
         Play.Load(1);
-        Play.Login().gameObject.SetActive(true);
+        Play.Click("SignIn");
         Play.Frames();
         Play.Type(Play.Login().Username, "Ann B!_\t7");
         Assert.Equal("Ann B7", Play.Login().Username.text);

@@ -87,9 +87,10 @@ public static class Play
         string user = Unique("player");
         Load(1);
         ProfileQuery.CreateProfile(new AccountInfo { Username = user, Password = Hidden(password), Icon = "Owl" });
+        Click("SignIn");
         Login().Username.text = user;
         Login().Password.text = password;
-        Login().VerifyAccount();
+        Click("LogIn");
         return user;
     }
 
