@@ -179,6 +179,26 @@ public class BuilderTests
         Play.Click("Next");
         Assert.Equal("Second", Field("Question").text);
         Assert.Equal(2, Choice("Value").value);
+
+        // A file whose name holds a '-' is listed by its short name and still loads.
+        string copy = Play.Unique("Copy");
+        Put("_Offline", copy + "-v2");
+        Play.Load(2);
+        Play.Click(Build.LoadTestButtonContainer.GetComponentsInChildren<Text>().First(t => t.text == copy).transform.parent);
+        Play.Click("Load");
+        Play.Frames(3);
+        Assert.Equal(copy + "-v2 1/6", Build.testName.text + " " + Count());
+
+        // A test saved before any question was written loads, and its first question can be written.
+        string empty = Play.Unique("Empty");
+        Write(empty, 6);
+        Play.Click("Save");
+        Play.Click(GameObject.Find(empty).transform);
+        Play.Click("Load");
+        Play.Frames(3);
+        Play.Type(Field("Question"), "Kept");
+        Play.Click("Save");
+        Assert.Equal("Kept", (string)Saved("_Offline", empty)["CreatedTest"][0]["description"]);
     }
 
     [Fact]

@@ -79,6 +79,15 @@ public class MenuTests
         Assert.Equal(.4f, audio.PlaySource.volume, 3);
         Assert.Equal(.5f, audio.Beep.volume);
         Assert.True(options.musicMute.enabled && options.sfxMute.enabled);
+
+        // After a scene that holds a second AudioManager, muted effects stay silent in TestPlayer.
+        Play.Load(0);
+        Play.Click("Skip");
+        Play.Frames();
+        Play.Click(Play.Find<ChangeVolume>().MuteSFX);
+        Play.Load(3);
+        Assert.Equal(new[] { 0f, 0f, 0f }, new[] { audio.Beep.volume, audio.RightAnswer.volume, audio.WrongAnswer.volume });
+        audio.MuteSFX();
     }
 
     [Fact]
@@ -105,6 +114,13 @@ public class MenuTests
             message.OnClick(words[i]);
             Assert.Equal(new[] { sources[i] }, sources.Where(s => s.isPlaying));
         }
+
+        // An AudioMessage made before the AudioManager's Awake plays through it all the same.
+        AudioManager.audioManager = null;
+        message = new GameObject("EarlyMessage").AddComponent<AudioMessage>();
+        AudioManager.audioManager = audio;
+        message.OnClick("click");
+        Assert.True(audio.Beep.isPlaying);
     }
 
     [Fact]
@@ -144,6 +160,12 @@ public class MenuTests
         navigation = Play.Find<UINavigation>();
         Assert.Same(navigation.MenuFirst.gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
         Assert.Null(navigation.EnterSelectable);
+        Engine.Press(KeyCode.Tab);
+        Play.Frames();
+        Assert.Null(navigation.activeSelectable);
+        Engine.Press(KeyCode.Tab);
+        Play.Frames();
+        Assert.Same(navigation.MenuFirst, navigation.activeSelectable);
         AudioManager.audioManager.Beep.Stop();
         Play.Click("Find");
         Assert.True(AudioManager.audioManager.Beep.isPlaying);

@@ -28,9 +28,10 @@ public class AudioManager : MonoBehaviour
         }
         else if (audioManager != this)
         {
-            // Destroy only takes effect at the end of the frame, so the lines below still run on
-            // the duplicate, including subscribing to sceneLoaded.
+            // Destroy only takes effect at the end of the frame, so the duplicate returns here and
+            // never subscribes to sceneLoaded.
             Destroy(gameObject);
+            return;
         }
 
         //keeps the manager going through different scenes as audio prefabl
@@ -97,8 +98,8 @@ public class AudioManager : MonoBehaviour
 
     }
     /// <summary>
-    /// Music plays at 80% of the slider value, e.g. 0.5 gives 0.4. The answer sounds ignore muteSFX
-    /// and are only set when RightAnswer has been bound.
+    /// Music plays at 80% of the slider value, e.g. 0.5 gives 0.4. The answer sounds follow the beep,
+    /// muteSFX included, and are only set when RightAnswer has been bound.
     /// </summary>
     private void ChangeVolumes(float newVolume)
     {
@@ -112,10 +113,10 @@ public class AudioManager : MonoBehaviour
         }
         if (RightAnswer != null)
         {
-            RightAnswer.volume = newVolume;
+            RightAnswer.volume = Beep.volume;
             // Assumes WrongAnswer is bound whenever RightAnswer is, since both are set together in
             // TestPlayer.
-            WrongAnswer.volume = newVolume;
+            WrongAnswer.volume = Beep.volume;
         }
         if (muteMusic == false)
         {

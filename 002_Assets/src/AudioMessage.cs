@@ -3,10 +3,9 @@ using UnityEngine;
 public class AudioMessage : MonoBehaviour
 {
     /// <summary>
-    /// This field is read when the component is created, so an AudioManager must already have run
-    /// Awake by then.
+    /// Read at each click, so the AudioManager may run Awake after this component is created.
     /// </summary>
-    private AudioManager manager = AudioManager.audioManager;
+    private AudioManager manager { get { return AudioManager.audioManager; } }
     /// <summary>
     /// The string passed in must be exactly "click", "right", "wrong" or "music"; anything else
     /// does nothing.

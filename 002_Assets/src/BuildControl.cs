@@ -86,7 +86,7 @@ public class BuildControl : MonoBehaviour
             newButton.GetComponent<Button>().colors = cb;
             string shortName = string.Empty;
             // The label is the file name cut at the first '-' or else at the first '.', e.g.
-            // "Math-v2.json" becomes "Math".
+            // "Math-v2.json" becomes "Math"; the button keeps the whole name, which Load looks for.
             if (f.Name.Contains("-"))
             {
                 shortName = f.Name.Substring(0, f.Name.IndexOf('-'));
@@ -96,7 +96,7 @@ public class BuildControl : MonoBehaviour
                 shortName = f.Name.Substring(0, f.Name.IndexOf('.'));
             }
             newButton.GetComponentInChildren<Text>().text = shortName;
-            newButton.name = shortName;
+            newButton.name = Path.GetFileNameWithoutExtension(f.Name);
             GameObject xButton = Instantiate(DeleteButton, newButton.transform);
             // Own tests are deleted through a child X button, while a downloaded test is deleted
             // by clicking the row itself.
@@ -259,8 +259,11 @@ public class BuildControl : MonoBehaviour
         }
         questionCount.text = "1" + "/" + TestSize.ToString();
         currentQuestion = 0;
-        // Throws if the file was missing and CreatedTest is empty, or if the saved list has no
-        // entries.
+        // A missing file or a test saved with no written question starts from one blank question.
+        if (CreatedTest.Count == 0)
+        {
+            CreatedTest.Add(new GemInfo(string.Empty, string.Empty, new List<string> { string.Empty, string.Empty, string.Empty }, 1));
+        }
         activeGem = CreatedTest[0];
         AttemptsInputField.value = attempts;
         RefillText();
@@ -407,8 +410,8 @@ public class BuildControl : MonoBehaviour
     }
     public void InputTime(Text time)
     {
-        // int.Parse throws on empty text, for example after the field is cleared.
-        allotedtime = int.Parse(time.text);
+        // Empty text, for example after the field is cleared, gives 0: no time limit.
+        int.TryParse(time.text, out allotedtime);
     }
     public void SetTestSize(int tempSize)
     {

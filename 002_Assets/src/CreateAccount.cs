@@ -312,8 +312,8 @@ public class Account_Login_Creation : MonoBehaviour
         //If proper password
         if (CompareEncryption(Oldpw.text,tempOldPw))
         {
-            //If new passwords match: update password and close update page.
-            if(Newpw.text == confirmNewpw.text)
+            //If new passwords match and are not empty: update password and close update page.
+            if(Newpw.text == confirmNewpw.text && Newpw.text.Length > 0)
             {
                 //Store in db
 
@@ -344,11 +344,11 @@ public class Account_Login_Creation : MonoBehaviour
     {
         Sprite temp = chosenSprite;
 
-        //Updating profile display
-        GameObject.Find("ProfileContainer").GetComponent<Profile>().Icon.sprite = temp;
-
         if (temp != null)
         {
+            //Updating profile display
+            GameObject.Find("ProfileContainer").GetComponent<Profile>().Icon.sprite = temp;
+
             UpdateIcon.GetComponent<Text>().enabled = false;
 
             //Update in db

@@ -162,7 +162,7 @@ public class ProfileQuery : MonoBehaviour
                 Debug.LogError("Error creating account.");
                 return null;
             }
-            CreateUserDirectoryIfMissing(playerProfile.accountInfo.Username);
+            CreateUserDirectoryIfMissing(info.Username);
 
             return ProfileLogin(info.Username, info.Password);
         }

@@ -263,7 +263,7 @@ public static class Query
                 { DBColumn.username, username },
                 { DBColumn.testID, testID.ToString() },
                 { DBColumn.attempt_number, (attemptsMade + 1).ToString() },
-                { DBColumn.testScore, score.ToString() }
+                { DBColumn.testScore, score.ToString(System.Globalization.CultureInfo.InvariantCulture) }
             };
 
             WWWForm form = WWWUtility.GenerateWebForm(dictRequest);

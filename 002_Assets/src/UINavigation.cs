@@ -45,14 +45,18 @@ public class UINavigation : MonoBehaviour
 				}
 				else {
 					// Past the last control Tab clears the focus; the next Tab restarts at
-					// firstSelectable. This assumes the last control is an InputField.
-					activeSelectable.GetComponent<InputField>().DeactivateInputField();
+					// firstSelectable.
+					if (activeSelectable.GetComponent<InputField>())
+						activeSelectable.GetComponent<InputField>().DeactivateInputField();
 					activeSelectable = null;
 				}
 			}
 			else {
 				activeSelectable = firstSelectable;
-				activeSelectable.GetComponent<InputField>().ActivateInputField();
+				if (activeSelectable.GetComponent<InputField>())
+					activeSelectable.GetComponent<InputField>().ActivateInputField();
+				else
+					activeSelectable.GetComponent<Button>().Select();
 			}
 		}
 		else if ((Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown(KeyCode.Return)) && EnterSelectable != null)
