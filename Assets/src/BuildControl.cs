@@ -29,7 +29,7 @@ public class BuildControl : MonoBehaviour
     public Image checkmark;
     public int TestSize, settingSize;
     public Image currentImage;
-    private string SetActive;
+    private string ActiveTest;
     public Text Subject;
     public GameObject ConfirmUpload;
     public Text Confirmation;
@@ -204,19 +204,17 @@ public class BuildControl : MonoBehaviour
             // Attempts is the dropdown index, and 0 stands for unlimited.
             data.attempts = AttemptsInputField.value;
             data.Author = Profile.instance.accountInfo.Username;
-            string foo = JsonUtility.ToJson(data);
-            string path = DefaultPath;
             // The key here must match the one used in Load and in the upload methods.
-            File.WriteAllText(path, AES.Encrypt(foo, "Knowledge"));
+            File.WriteAllText(DefaultPath, AES.Encrypt(JsonUtility.ToJson(data), "Knowledge"));
             testName.text = TestName;
             savedTest.Clear();
         }
     }
     public void ActivateLoad()
     {
-        if (!string.IsNullOrEmpty(SetActive))
+        if (!string.IsNullOrEmpty(ActiveTest))
         {
-            StartCoroutine(Load(SetActive));
+            StartCoroutine(Load(ActiveTest));
         }
     }
     public IEnumerator Load(string name)
@@ -235,12 +233,12 @@ public class BuildControl : MonoBehaviour
         {
             string text = File.ReadAllText(path);
             string json = AES.Decrypt(text, "Knowledge");
-            PlayerData f = JsonUtility.FromJson<PlayerData>(json);
-            CreatedTest = f.CreatedTest;
-            allotedtime = f.allotedTime;
-            TimeLimit = f.TimeLimit;
-            TestSize = f.testSize;
-            attempts = f.attempts;
+            PlayerData data = JsonUtility.FromJson<PlayerData>(json);
+            CreatedTest = data.CreatedTest;
+            allotedtime = data.allotedTime;
+            TimeLimit = data.TimeLimit;
+            TestSize = data.testSize;
+            attempts = data.attempts;
         }
 
         TestName = name;
@@ -273,7 +271,7 @@ public class BuildControl : MonoBehaviour
     public void SetActiveTest()
     {
         // The test is identified by the clicked button's name, which is the short file name.
-        SetActive = EventSystem.current.currentSelectedGameObject.name;
+        ActiveTest = EventSystem.current.currentSelectedGameObject.name;
     }
     public void NameChanged()
     {
@@ -375,16 +373,15 @@ public class BuildControl : MonoBehaviour
     /// </summary>
     public void PointValue(Text value)
     {
-        int x = 1;
-        if (x.ToString() == value.text)
+        if ("1" == value.text)
         {
             activeGem.value = 1;
         }
-        else if (2.ToString() == value.text)
+        else if ("2" == value.text)
         {
             activeGem.value = 2;
         }
-        else if (3.ToString() == value.text)
+        else if ("3" == value.text)
         {
             activeGem.value = 3;
         }
@@ -485,21 +482,21 @@ public class BuildControl : MonoBehaviour
     }
     public void BeginUploadProcess()
     {
-        if (File.Exists(Application.persistentDataPath + "/" + Profile.instance.accountInfo.Username + "/" + SetActive + ".json"))
+        if (File.Exists(Application.persistentDataPath + "/" + Profile.instance.accountInfo.Username + "/" + ActiveTest + ".json"))
         {
-            string text = File.ReadAllText(Application.persistentDataPath + "/" + Profile.instance.accountInfo.Username + "/" + SetActive + ".json");
+            string text = File.ReadAllText(Application.persistentDataPath + "/" + Profile.instance.accountInfo.Username + "/" + ActiveTest + ".json");
             string json = AES.Decrypt(text, "Knowledge");
-            PlayerData f = JsonUtility.FromJson<PlayerData>(json);
+            PlayerData data = JsonUtility.FromJson<PlayerData>(json);
             // A test can only be shared when the number of saved questions equals its declared
             // size.
-            if (f.testSize == f.CreatedTest.Count)
+            if (data.testSize == data.CreatedTest.Count)
             {
-                if (SetActive != null)
+                if (ActiveTest != null)
                 {
                     ConfirmUpload.SetActive(true);
                     SendButton.SetActive(true);
                     SubjectField.SetActive(true);
-                    Confirmation.text = "Are you sure you want to upload \"" + SetActive + "\" to our servers for other people to try? If so, please give this test a subject and select Send.";
+                    Confirmation.text = "Are you sure you want to upload \"" + ActiveTest + "\" to our servers for other people to try? If so, please give this test a subject and select Send.";
                 }
             }
             else
@@ -507,32 +504,28 @@ public class BuildControl : MonoBehaviour
                 ConfirmUpload.SetActive(true);
                 SendButton.SetActive(false);
                 SubjectField.SetActive(false);
-                Confirmation.text = "The test " + SetActive + " is not complete. Test must be completed before sharing.";
+                Confirmation.text = "The test " + ActiveTest + " is not complete. Test must be completed before sharing.";
             }
         }
     }
     public void UploadTest()
     {
-        if (SetActive != null)
+        if (ActiveTest != null)
         {
             // The "Yes"/"No" string sent with the upload says whether the test has a time limit.
-            string name = "No";
-            if (File.Exists(Application.persistentDataPath + "/" + Profile.instance.accountInfo.Username + "/" + SetActive + ".json"))
+            string timeLimit = "No";
+            if (File.Exists(Application.persistentDataPath + "/" + Profile.instance.accountInfo.Username + "/" + ActiveTest + ".json"))
             {
-                string text = File.ReadAllText(Application.persistentDataPath + "/" + Profile.instance.accountInfo.Username + "/" + SetActive + ".json");
+                string text = File.ReadAllText(Application.persistentDataPath + "/" + Profile.instance.accountInfo.Username + "/" + ActiveTest + ".json");
                 string json = AES.Decrypt(text, "Knowledge");
-                PlayerData f = JsonUtility.FromJson<PlayerData>(json);
-                string path = Application.persistentDataPath + "/" + Profile.instance.accountInfo.Username + "/" + SetActive + ".json";
-                string testname = SetActive;
-                string subject = Subject.text;
-                int testSize = f.testSize;
-                int attempts = f.attempts;
-                if (f.TimeLimit)
+                PlayerData data = JsonUtility.FromJson<PlayerData>(json);
+                string path = Application.persistentDataPath + "/" + Profile.instance.accountInfo.Username + "/" + ActiveTest + ".json";
+                if (data.TimeLimit)
                 {
-                    name = "Yes";
+                    timeLimit = "Yes";
                 }
 
-                QueryManager.instance.UploadTests(path, testname, subject, testSize, name, attempts, Profile.instance.accountInfo.Username);
+                QueryManager.instance.UploadTests(path, ActiveTest, Subject.text, data.testSize, timeLimit, data.attempts, Profile.instance.accountInfo.Username);
             }
         }
     }
