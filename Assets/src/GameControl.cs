@@ -37,16 +37,13 @@ public class GameControl : MonoBehaviour {
     {
         string[] AccountsFolder = Directory.GetDirectories(Application.persistentDataPath);
         DirectoryInfo di = new DirectoryInfo(Application.streamingAssetsPath);
-        List<FileInfo[]> info = new List<FileInfo[]>();
 
         FileInfo[] BasicTest = di.GetFiles("*.json");
-        info.Add(BasicTest);
 
         foreach (string folder in AccountsFolder)
         {
             DirectoryInfo dif = new DirectoryInfo(folder);
             FileInfo[] TestInfo = dif.GetFiles("*.json");
-            info.Add(TestInfo);
             Displaytests(TestInfo);
 
             for (int i = 0; i < TestInfo.Length; i++) {
@@ -66,21 +63,21 @@ public class GameControl : MonoBehaviour {
     public void Displaytests(FileInfo[] array) {
         
         foreach (FileInfo filePath in array) {
-            string fileofLow;
+            string text;
             if (filePath == null) {
                 continue;
             }
             if (File.Exists(filePath.FullName) || File.Exists(Application.streamingAssetsPath + "/" + filePath.Name)) {
-                string someFile;
+                string json;
                 if (File.Exists(filePath.FullName)) {
-                    fileofLow = File.ReadAllText(filePath.FullName);
-                    someFile = AES.Decrypt(fileofLow, "Knowledge");
+                    text = File.ReadAllText(filePath.FullName);
+                    json = AES.Decrypt(text, "Knowledge");
                 }
                 else {
-                    fileofLow = File.ReadAllText(Application.streamingAssetsPath + "/" + filePath.Name);
-                    someFile = AES.Decrypt(fileofLow, "Knowledge");
+                    text = File.ReadAllText(Application.streamingAssetsPath + "/" + filePath.Name);
+                    json = AES.Decrypt(text, "Knowledge");
                 }
-                PlayerData data = JsonUtility.FromJson<PlayerData>(someFile);
+                PlayerData data = JsonUtility.FromJson<PlayerData>(json);
                 
 
                 if (data.attempts != 0 && QueryManager.instance.CheckAttempts(Profile.instance.accountInfo.Username, data.id, data.attempts) <= 0){
@@ -102,39 +99,33 @@ public class GameControl : MonoBehaviour {
                         continue;
                     }
 
-                    GameObject tempTest = Instantiate(TestButton);
-                    tempTest.GetComponent<Button>().onClick.AddListener(delegate { SetActiveTest(); });
+                    GameObject testButton = Instantiate(TestButton);
+                    testButton.GetComponent<Button>().onClick.AddListener(delegate { SetActiveTest(); });
 
-                    tempTest.transform.SetParent(TestButtonContainer.transform);
-                    tempTest.transform.localPosition = Vector3.zero;
-                    tempTest.transform.localScale = Vector3.one;
-                    tempTest.transform.GetComponentInChildren<Text>().resizeTextForBestFit = true;
-                    ColorBlock colors = tempTest.GetComponent<Button>().colors;
+                    testButton.transform.SetParent(TestButtonContainer.transform);
+                    testButton.transform.localPosition = Vector3.zero;
+                    testButton.transform.localScale = Vector3.one;
+                    testButton.transform.GetComponentInChildren<Text>().resizeTextForBestFit = true;
+                    ColorBlock colors = testButton.GetComponent<Button>().colors;
                     colors.highlightedColor = new Color32(30, 144, 255, 255);
                     colors.pressedColor = new Color32(65, 105, 230, 255);
-                    tempTest.GetComponent<Button>().colors = colors;
-                    tempTest.GetComponentInChildren<Text>().text = filePath.Name.Substring(0, filePath.Name.IndexOf('.'));
-                    string textold = filePath.Name.Substring(0, filePath.Name.IndexOf('.'));
+                    testButton.GetComponent<Button>().colors = colors;
+                    testButton.GetComponentInChildren<Text>().text = filePath.Name.Substring(0, filePath.Name.IndexOf('.'));
+                    string label = filePath.Name.Substring(0, filePath.Name.IndexOf('.'));
 
-                    tempTest.name = textold;
-                    tempTest.GetComponent<SettingFilePath>().path = filePath.FullName;
+                    testButton.name = label;
+                    testButton.GetComponent<SettingFilePath>().path = filePath.FullName;
 
                     if (Profile.profile && data.attempts != 0) { 
                         int attemptsLeft = QueryManager.instance.CheckAttempts(Profile.instance.accountInfo.Username, data.id, data.attempts);
-                        GameObject tempa = tempTest;
-                        textold = tempTest.GetComponentInChildren<Text>().text + " - " + attemptsLeft;
-                        tempTest.name = textold;
-                        string text =textold;
-                        tempTest.GetComponentInChildren<Text>().text = text;
-                        tempa.name = text;
+                        label = testButton.GetComponentInChildren<Text>().text + " - " + attemptsLeft;
+                        testButton.name = label;
+                        testButton.GetComponentInChildren<Text>().text = label;
                     }
                     else {
-                        GameObject tempa = tempTest;
-                        textold = tempTest.GetComponentInChildren<Text>().text + " - ∞";
-                        tempTest.name = textold;
-                        string text = textold;
-                        tempTest.GetComponentInChildren<Text>().text = text;
-                        tempa.name = text;
+                        label = testButton.GetComponentInChildren<Text>().text + " - ∞";
+                        testButton.name = label;
+                        testButton.GetComponentInChildren<Text>().text = label;
                     }
             }
             
@@ -159,17 +150,17 @@ public class GameControl : MonoBehaviour {
         LoadedTest = new List<GemInfo>();
         
         if (File.Exists(path) || File.Exists(Application.streamingAssetsPath + "/" + name + ".json")) {
-            string fileofLow;
-            string someFile;
+            string text;
+            string json;
             if (File.Exists(path)) {
-                fileofLow = File.ReadAllText(path);
-                someFile = AES.Decrypt(fileofLow, "Knowledge");
+                text = File.ReadAllText(path);
+                json = AES.Decrypt(text, "Knowledge");
             }
             else {
-                fileofLow = File.ReadAllText(Application.streamingAssetsPath + "/" + name + ".json");
-                someFile = AES.Decrypt(fileofLow, "Knowledge");
+                text = File.ReadAllText(Application.streamingAssetsPath + "/" + name + ".json");
+                json = AES.Decrypt(text, "Knowledge");
             }
-            PlayerData data = JsonUtility.FromJson<PlayerData>(someFile);
+            PlayerData data = JsonUtility.FromJson<PlayerData>(json);
             
             LoadedTest = data.CreatedTest;
             timer.duration = data.allotedTime * 60;
@@ -202,14 +193,14 @@ public class GameControl : MonoBehaviour {
         }
         if (LoadedTest.Count == TestSize) {
 
-            foreach (GemInfo Test in LoadedTest) {
-                if (Test.description != string.Empty) {
+            foreach (GemInfo question in LoadedTest) {
+                if (question.description != string.Empty) {
                     NumberOfQuestions++;
-                    ValueOfQuestions += Test.value;
+                    ValueOfQuestions += question.value;
                     Dictionary<string, string> dict = new Dictionary<string, string>();
-                    dict.Add(Test.description, Test.rightAnswer);
+                    dict.Add(question.description, question.rightAnswer);
                     ScoreboardControl.instance.ScoreboardQuestionDict.Add(dict);
-                    tileMap.CreateGem(Test);
+                    tileMap.CreateGem(question);
                 }
                 
             }
@@ -244,13 +235,12 @@ public class GameControl : MonoBehaviour {
         foreach (GemInfo currentGem in GemQueue) {
             
             if (currentGem.description != string.Empty) {
-                tempGemInfo = currentGem;
                 randomColor = UnityEngine.Random.Range(0, GemColors.Count);
-                Gems[counter].description = tempGemInfo.description;
-                Gems[counter].rightAnswer = tempGemInfo.rightAnswer;
-                Gems[counter].wrongAnswers = tempGemInfo.wrongAnswers;
-                Gems[counter].value = tempGemInfo.value;
-                Gems[counter].gameObject.GetComponent<Image>().sprite = GemColors[(tempGemInfo.value) - 1];
+                Gems[counter].description = currentGem.description;
+                Gems[counter].rightAnswer = currentGem.rightAnswer;
+                Gems[counter].wrongAnswers = currentGem.wrongAnswers;
+                Gems[counter].value = currentGem.value;
+                Gems[counter].gameObject.GetComponent<Image>().sprite = GemColors[currentGem.value - 1];
                 counter++;
             }
         }
