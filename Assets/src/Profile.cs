@@ -19,9 +19,6 @@ public class Profile : MonoBehaviour {
         get {
             if (!profile) {
                 profile = FindObjectOfType(typeof(Profile)) as Profile;
-                if (!profile) {
-
-                }
             }
             return profile;
         }
@@ -53,29 +50,29 @@ public class Profile : MonoBehaviour {
 
     void OnSceneLoaded(Scene scene, LoadSceneMode mode){
         if (SceneManager.GetActiveScene().name == "MainMenu" && profile.accountInfo != null) {
-            GameObject temp = GameObject.Find("ProfileDisplay");
+            GameObject profileDisplay = GameObject.Find("ProfileDisplay");
 
-            Username = temp.transform.GetChild(2).GetComponent<Text>();
-            Tokens = temp.transform.GetChild(3).GetComponent<Text>();
-            Icon = temp.transform.GetChild(1).GetComponent<Image>();
+            Username = profileDisplay.transform.GetChild(2).GetComponent<Text>();
+            Tokens = profileDisplay.transform.GetChild(3).GetComponent<Text>();
+            Icon = profileDisplay.transform.GetChild(1).GetComponent<Image>();
 
             if (accountInfo.Username != string.Empty) {
-                temp.transform.GetChild(2).GetComponent<Text>().text = accountInfo.Username;
-                temp.transform.GetChild(3).GetComponent<Text>().text = "Bytes: " + accountInfo.Tokens.ToString();
-                temp.transform.GetChild(1).GetComponent<Image>().sprite = accountInfo.IconImage;
-                temp.transform.GetChild(1).GetComponent<Image>().enabled = true;
+                profileDisplay.transform.GetChild(2).GetComponent<Text>().text = accountInfo.Username;
+                profileDisplay.transform.GetChild(3).GetComponent<Text>().text = "Bytes: " + accountInfo.Tokens.ToString();
+                profileDisplay.transform.GetChild(1).GetComponent<Image>().sprite = accountInfo.IconImage;
+                profileDisplay.transform.GetChild(1).GetComponent<Image>().enabled = true;
             }
             else {
-                temp.SetActive(false);
+                profileDisplay.SetActive(false);
                 GameObject.Find("LogOut").SetActive(false);
             }
 
-            GameObject temp1 = GameObject.Find("LogInBackground");
-            temp1.SetActive(false);
-            Account_Login_Creation temp2 = temp1.GetComponent<Account_Login_Creation>();
-            temp2.UpdateAccountPassword.SetActive(true);
-            temp2.UpdateAccountIcon.SetActive(true);
-            temp2.UpdateAccountQuestions.SetActive(true);
+            GameObject logInBackground = GameObject.Find("LogInBackground");
+            logInBackground.SetActive(false);
+            Account_Login_Creation login = logInBackground.GetComponent<Account_Login_Creation>();
+            login.UpdateAccountPassword.SetActive(true);
+            login.UpdateAccountIcon.SetActive(true);
+            login.UpdateAccountQuestions.SetActive(true);
         }
     }
 }

@@ -32,16 +32,13 @@ public class ScoreboardControl : MonoBehaviour {
         get {
             if (!scoreboardControl) {
                 scoreboardControl = FindObjectOfType(typeof(ScoreboardControl)) as ScoreboardControl;
-                if (!scoreboardControl) {
-
-                }
             }
             return scoreboardControl;
         }
     }
 
     void Start() {
-        starting = background.GetComponent<RectTransform>().localPosition.y;
+        starting = background.localPosition.y;
     }
 
     void Update() {
@@ -179,17 +176,17 @@ public class ScoreboardControl : MonoBehaviour {
     }
     
     void DisplayQuestions() {
-        GameObject daddy;
-        Text[] questionNanswer = new Text[2];
+        GameObject missedQuestion;
+        Text[] questionAndAnswer;
         foreach (Dictionary<string, string> info in ScoreboardQuestionDict) {
-            daddy = Instantiate(QuestionContainer);
-            daddy.transform.SetParent(WrongAnswers.transform);
-            daddy.transform.localPosition = Vector3.zero;
-            daddy.transform.localScale = Vector3.one;
-            questionNanswer = daddy.GetComponentsInChildren<Text>();
-            foreach (KeyValuePair<string, string> dagum in info) {
-                questionNanswer[0].text = dagum.Key;
-                questionNanswer[1].text = dagum.Value;
+            missedQuestion = Instantiate(QuestionContainer);
+            missedQuestion.transform.SetParent(WrongAnswers.transform);
+            missedQuestion.transform.localPosition = Vector3.zero;
+            missedQuestion.transform.localScale = Vector3.one;
+            questionAndAnswer = missedQuestion.GetComponentsInChildren<Text>();
+            foreach (KeyValuePair<string, string> pair in info) {
+                questionAndAnswer[0].text = pair.Key;
+                questionAndAnswer[1].text = pair.Value;
             }
         }
     }
