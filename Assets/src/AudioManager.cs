@@ -133,8 +133,7 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public void PlayMusic() //function to play the music for background
     {
-        AudioClip newClip = Music.clip;
-        PlaySource.clip = newClip;
+        PlaySource.clip = Music.clip;
 
         PlaySource.Play();
 

@@ -342,20 +342,18 @@ public class Account_Login_Creation : MonoBehaviour
 
     public void ChangeIcon()
     {
-        Sprite temp = chosenSprite;
-
-        if (temp != null)
+        if (chosenSprite != null)
         {
             //Updating profile display
-            GameObject.Find("ProfileContainer").GetComponent<Profile>().Icon.sprite = temp;
+            GameObject.Find("ProfileContainer").GetComponent<Profile>().Icon.sprite = chosenSprite;
 
             UpdateIcon.GetComponent<Text>().enabled = false;
 
             //Update in db
-            ProfileQuery.UpdateIcon(temp.name);
+            ProfileQuery.UpdateIcon(chosenSprite.name);
 
             //Update the profile reference.
-            Profile.instance.accountInfo.IconImage = temp;
+            Profile.instance.accountInfo.IconImage = chosenSprite;
 
             UpdateAccountPage.SetActive(false);
         }
@@ -524,7 +522,7 @@ public class Account_Login_Creation : MonoBehaviour
         if (RA1.text == USecurity.AES.Decrypt(answers[0], "ENCRYPTION_KEY_PLACEHOLDER") && RA2.text == USecurity.AES.Decrypt(answers[1], "ENCRYPTION_KEY_PLACEHOLDER") && RA3.text == USecurity.AES.Decrypt(answers[2], "ENCRYPTION_KEY_PLACEHOLDER"))
         {
             string temporaryPassword = "";
-            string temp = "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
+            string characters = "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
 
             using (System.Security.Cryptography.RandomNumberGenerator rng = new System.Security.Cryptography.RNGCryptoServiceProvider())
             {
@@ -532,7 +530,7 @@ public class Account_Login_Creation : MonoBehaviour
                 while (temporaryPassword.Length <= 7)
                 {
                     rng.GetBytes(randomBytes);
-                    char c = temp[(int)(System.BitConverter.ToUInt32(randomBytes, 0) % (uint)temp.Length)];
+                    char c = characters[(int)(System.BitConverter.ToUInt32(randomBytes, 0) % (uint)characters.Length)];
                     temporaryPassword += c;
                 }
             }

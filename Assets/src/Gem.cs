@@ -47,7 +47,6 @@ public class Gem : MonoBehaviour, IPointerClickHandler {
             gameObject.GetComponent<Image>().raycastTarget = false;
         }
         else {
-            GetComponent<Image>().raycastTarget = false;
             gameObject.GetComponent<Image>().raycastTarget = false;
             StartCoroutine(FadeColor());
         }

@@ -113,7 +113,7 @@ public static class Query
             { DBColumn.numQuestions, NumberOfQuestions.ToString() },
             { DBColumn.timeLimit, timeLimit },
             { DBColumn.totalAttempts, attempts.ToString() },
-            { DBColumn.testAuthor, author.ToString() }
+            { DBColumn.testAuthor, author }
         };
 
         WWWForm form = WWWUtility.GenerateWebForm(dictRequest);
@@ -123,9 +123,7 @@ public static class Query
             while (!w.isDone && string.IsNullOrEmpty(w.error))
                 continue;
 
-            bool result = WWWUtility.GetBooleanResult(w);
-
-            return result;
+            return WWWUtility.GetBooleanResult(w);
         }
     }
 
