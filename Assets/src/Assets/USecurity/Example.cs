@@ -22,9 +22,9 @@ namespace Assets.USecurity
         TextAsset textFile;
 
         //Create two stings objects.
-        //temp for the json string
-        //temp2 for the encrypted json string.
-        string temp, temp2;
+        //json for the json string
+        //encryptedJson for the encrypted json string.
+        string json, encryptedJson;
 
         byte[] array;
 
@@ -34,21 +34,18 @@ namespace Assets.USecurity
         public void Start()
         {
             //Getting our in-build and serialized class saved as a json file with all information. Re-check the JsonSave script!
-            temp = File.ReadAllText(Application.persistentDataPath + "/" + name + ".json");
-            Debug.Log(temp);
+            json = File.ReadAllText(Application.persistentDataPath + "/" + name + ".json");
+            Debug.Log(json);
 
             //Encrypting the json string with the AES encrypt method our "password" key
-            temp2 = AES.Encrypt(temp, "password");
-            Debug.Log(temp2);
+            encryptedJson = AES.Encrypt(json, "password");
+            Debug.Log(encryptedJson);
 
             //Decrypting the json string encrypted with the AES method.
-            Debug.Log(AES.Decrypt(temp2, "password"));
-
-            //The plaintext, is the temp string
-            string plainText = temp;
+            Debug.Log(AES.Decrypt(encryptedJson, "password"));
 
             //Editing the text visualization with usual plaintext, aes encrypt and decrypt strings.
-            Text.text = string.Format("Plain text: {0}\nAES encryption: {1}\nAES decryption: {2}", plainText, AES.Encrypt(temp, "password"), AES.Decrypt(temp2, "password"));
+            Text.text = string.Format("Plain text: {0}\nAES encryption: {1}\nAES decryption: {2}", json, AES.Encrypt(json, "password"), AES.Decrypt(encryptedJson, "password"));
         }
     }
 }
