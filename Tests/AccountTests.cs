@@ -1,4 +1,4 @@
-// The account jobs (J8-J16) in MainMenu, through the server stand-in.
+// The account pages in MainMenu, through the server stand-in.
 using System;
 using System.Linq;
 using System.Net;

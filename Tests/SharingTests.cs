@@ -1,5 +1,5 @@
-// Shared tests in MainMenu through QueryManager, Query and the server stand-in: search (J29),
-// download (J30) and attempts (J31).
+// Shared tests in MainMenu through QueryManager, Query and the server stand-in: search,
+// download and attempts.
 using System;
 using System.IO;
 using System.Linq;
